@@ -19,6 +19,7 @@ namespace SoundInstaller.MessageBoxM
 			Cancel = 2,
 			Yes = 3,
 			No = 4,
+			Blue = 5,
 		}
 		public enum MyMessageBoxButtons
 		{

@@ -4,7 +4,7 @@ using System.Windows.Input;
 namespace SoundInstaller.MessageBoxM
 {
 
-	public class MyMessageBoxEvents
+	public partial class MyMessageBoxEvents : ResourceDictionary
 	{
 		private void Grid_MouseDown(object sender, MouseButtonEventArgs e)
 		{
