@@ -2,7 +2,6 @@ using Fantome.Libraries.League.IO.WAD;
 using Ionic.Zip;
 using Newtonsoft.Json;
 using SoundInstaller.Constants;
-using SoundInstaller.Models.SoundResModel;
 
 namespace SoundInstaller.ViewModels
 {

@@ -1,9 +1,7 @@
 using MaterialDesignThemes.Wpf;
-using Microsoft.Practices.Unity;
+using Unity;
 using SoundInstaller.Infrastructure;
 using SoundInstaller.Infrastructure.Commands;
-using SoundInstaller.Infrastructure.Controls;
-using SoundInstaller.Resources.Properties;
 using SoundInstaller.Views;
 using SoundInstaller.Views.Dialogs;
 using System;

@@ -1,8 +1,7 @@
 using MaterialDesignThemes.Wpf;
-using Microsoft.Practices.Unity;
+using Unity;
 using SoundInstaller.Constants;
 using SoundInstaller.Infrastructure;
-using SoundInstaller.Infrastructure.Actions;
 using SoundInstaller.Infrastructure.Commands;
 using SoundInstaller.MessageBoxM;
 using SoundInstaller.Resources;

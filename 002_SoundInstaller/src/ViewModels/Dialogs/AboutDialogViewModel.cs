@@ -1,7 +1,5 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using MaterialDesignThemes.Wpf;
-using Prism.Commands;
-using Prism.Mvvm;
 using SoundInstaller.Infrastructure;
 using SoundInstaller.Infrastructure.Commands;
 using System.Diagnostics;

@@ -9,9 +9,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
 using SoundInstaller.Constants;
 using SoundInstaller.MessageBoxM;
-using SoundInstaller.Models.Composition;
-using SoundInstaller.Models.Composition.IO;
-using SoundInstaller.Views.VO;
 
 namespace SoundInstaller.ViewModels.SoundResDll
 {

@@ -1,8 +1,6 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using SoundInstaller.Infrastructure;
 using SoundInstaller.Infrastructure.Commands;
-using SoundInstaller.Infrastructure.Controls;
-using SoundInstaller.Resources.Properties;
 using SoundInstaller.Views;
 using SoundInstaller.Views.Dialogs;
 using SoundInstaller.Views.Starting;
@@ -15,7 +13,6 @@ using System.Windows.Controls.Primitives;
 using SoundInstaller.MessageBoxM;
 using SoundInstaller.Constants;
 using Fantome.Libraries.League.IO.WAD;
-using Fantome.Libraries.League.Helpers.Structures;
 
 namespace SoundInstaller.ViewModels.Starting
 {

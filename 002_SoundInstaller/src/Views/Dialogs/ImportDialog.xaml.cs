@@ -4,7 +4,6 @@ using Refit;
 using SoundInstaller.Constants;
 using SoundInstaller.Infrastructure;
 using SoundInstaller.ViewModels.SoundResDll;
-using SoundInstaller.Views.Window;
 using System;
 using System.IO;
 using System.Security.Cryptography;

@@ -2,7 +2,6 @@ using Ionic.Zip;
 using MaterialDesignThemes.Wpf;
 using SoundInstaller.Constants;
 using SoundInstaller.MessageBoxM;
-using SoundInstaller.Models.ConfigXmlMod;
 using SoundInstaller.Resources;
 using SoundInstaller.ViewModels.SoundResDll;
 using System;
