@@ -271,6 +271,41 @@ namespace SoundInstaller.Views.Dialogs
         }
 
         /// <summary>
+        /// A patch is downloaded here; a missing or outdated module is downloaded by hand from the
+        /// card's module address.
+        /// </summary>
+        private void Btn_UpdateDownload_Click(object sender, RoutedEventArgs e)
+        {
+            if (ConfigureKeys.EnableInstallStatusPublic == "UpdatePatch")
+            {
+                GetDownloadUrl_Md5_FileSavePath();
+                UpdatePatchDownloadUI_Content();
+                DownloadFile(UpdateUrl, FileSavePath);
+                return;
+            }
+            if (ConfigureKeys.AppCardBtnRegion == "ja_JP")
+            {
+                Process.Start(ConfigureKeys.JPWadDownloadUrl);
+            }
+            if (ConfigureKeys.AppCardBtnRegion == "ko_KR")
+            {
+                Process.Start(ConfigureKeys.KRWadDownloadUrl);
+            }
+            if (ConfigureKeys.AppCardBtnRegion == "ru_RU")
+            {
+                Process.Start(ConfigureKeys.RUWadDownloadUrl);
+            }
+            if (ConfigureKeys.AppCardBtnRegion == "fr_FR")
+            {
+                Process.Start(ConfigureKeys.FRWadDownloadUrl);
+            }
+            if (ConfigureKeys.AppCardBtnRegion == "el_GR")
+            {
+                Process.Start(ConfigureKeys.GRWadDownloadUrl);
+            }
+        }
+
+        /// <summary>
         /// The status string chooses the initial layout. Any value other than these three leaves
         /// the XAML defaults, with every element visible.
         /// </summary>
