@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
+using System.Windows.Media;
 
 [assembly: XmlnsDefinition("http://materialdesigninxaml.net/winfx/xaml/themes", "MaterialDesignThemes.Wpf")]
 
@@ -40,6 +41,12 @@ namespace MaterialDesignThemes.Wpf
         {
             get { return (PackIconKind)GetValue(KindProperty); }
             set { SetValue(KindProperty, value); }
+        }
+
+        /// <summary>Blank, but hit-testable, so mouse handlers on an icon still fire.</summary>
+        protected override void OnRender(DrawingContext drawingContext)
+        {
+            drawingContext.DrawRectangle(Brushes.Transparent, null, new Rect(RenderSize));
         }
     }
 
