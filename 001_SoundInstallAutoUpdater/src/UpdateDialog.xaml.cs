@@ -53,7 +53,7 @@ namespace SoundInstall.AutoUpdater
             //开始获取文件
             Dispatcher.BeginInvoke(DispatcherPriority.Normal, new ThreadStart(delegate
             {
-                stopwatch.Start();
+                stopwatch.Restart();
                 wc.DownloadFileAsync(new Uri(updateUrl), fileSavePath);
                 wc.DownloadProgressChanged += Client_DownloadProgressChanged;
                 wc.DownloadFileCompleted += Client_DownloadFileCompleted;
@@ -79,15 +79,20 @@ namespace SoundInstall.AutoUpdater
             UpdateProgressBar.Value = (Convert.ToDouble(currentBytes) / Convert.ToDouble(totalBytes)) * 100;
         }
 
-        private void Client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
+        private async void Client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            if (ar.GetFileMd5(ar.FileSavePath) == ar.RemoteFileDownloadMd5)
+            ((WebClient)sender).Dispose();
+            if (e.Error == null && ar.GetFileMd5(ar.FileSavePath) == ar.RemoteFileDownloadMd5)
             {
                 DownloadSuccessUI_Content();
                 // 解压下载文件
-                ZipUtils.Decompression(ar.FileSavePath, ar.UnZipPath, true);
+                if (!ZipUtils.Decompression(ar.FileSavePath, ar.UnZipPath, true))
+                {
+                    DownloadFailedUI_Content();
+                    return;
+                }
                 ar.DeleteFile(ar.FileSavePath);
-                Task.Delay(1000).Wait();
+                await Task.Delay(1000);
                 Process.Start("SoundInstaller.exe");
                 Application.Current.Shutdown();
             }

@@ -35,6 +35,7 @@ namespace SoundInstall.AutoUpdater
                 }
                 catch
                 {
+                    zipStream.SetLength(0);
                 }
                 finally
                 {
