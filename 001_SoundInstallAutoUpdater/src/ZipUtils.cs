@@ -73,6 +73,7 @@ namespace SoundInstall.AutoUpdater
                 }
                 catch
                 {
+                    unzipStream.SetLength(0);
                 }
             }
             return unzipStream;
@@ -140,7 +141,7 @@ namespace SoundInstall.AutoUpdater
                     {
                         if (String.IsNullOrEmpty(strUnZipPath))
                         {
-                            strUnZipPath = strZipPath.Split('.').First();
+                            strUnZipPath = Path.Combine(Path.GetDirectoryName(strZipPath), Path.GetFileName(strZipPath).Split('.').First());
                         }
                         //是否覆盖现有文件
                         if (overWrite)

@@ -130,6 +130,22 @@ namespace SoundInstaller.Tests
         }
 
         [Fact]
+        public void Decompression_WithNoTarget_UnpacksBesideTheArchive()
+        {
+            // GetRandomFileName gives a folder name with a dot in it.
+            string work = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            string zipPath = Path.Combine(work, "Sound.v2.zip");
+            using (var zip = new ZipFile())
+            {
+                zip.AddEntry("Voice.txt", "voice");
+                zip.Save(zipPath);
+            }
+
+            Assert.True(ZipUtils.Decompression(zipPath, "", true));
+            Assert.Equal("voice", File.ReadAllText(Path.Combine(work, "Sound", "Voice.txt")));
+        }
+
+        [Fact]
         public void SetGamePath_IsReadBackByGetConfigXmlFileInfo()
         {
             ConfigureKeys.GamePath = @"D:\Games\英雄联盟";

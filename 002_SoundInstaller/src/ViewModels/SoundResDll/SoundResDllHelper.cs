@@ -90,17 +90,23 @@ namespace SoundInstaller.ViewModels.SoundResDll
                 // The zip stream owns the file stream, so closing the zip stream also closes the
                 // file.
                 zipOutputStream.IsStreamOwner = true;
-                RecursiveExtractRebuild(new MemoryStream(array), zipOutputStream);
-                sourceStream.Close();
-                zipOutputStream.Close();
-                fileStream.Close();
+                try
+                {
+                    RecursiveExtractRebuild(new MemoryStream(array), zipOutputStream);
+                }
+                finally
+                {
+                    sourceStream.Close();
+                    zipOutputStream.Close();
+                    fileStream.Close();
+                }
             }
         }
 
         /// <summary>
         /// Copies each file entry into _zipOut under its own name. Entries ending in .zip are read
-        /// as archives and their contents added in place of the entry. Folder entries are not
-        /// copied.
+        /// as archives, through a seekable copy, and their contents added in place of the entry.
+        /// Folder entries are not copied.
         /// </summary>
         private static void RecursiveExtractRebuild(Stream str, ZipOutputStream _zipOut)
         {
@@ -115,7 +121,9 @@ namespace SoundInstaller.ViewModels.SoundResDll
                     Stream inputStream = zipFile.GetInputStream(zipEntry);
                     if (zipEntryName.EndsWith(".zip", StringComparison.OrdinalIgnoreCase))
                     {
-                        RecursiveExtractRebuild(inputStream, _zipOut);
+                        MemoryStream nestedZip = new MemoryStream();
+                        StreamUtils.Copy(inputStream, nestedZip, _buffer);
+                        RecursiveExtractRebuild(nestedZip, _zipOut);
                     }
                     else
                     {

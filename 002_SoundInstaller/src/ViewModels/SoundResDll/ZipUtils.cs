@@ -48,6 +48,7 @@ namespace SoundInstaller.ViewModels.SoundResDll
                 }
                 catch
                 {
+                    _result.SetLength(0);
                 }
                 finally
                 {
@@ -91,6 +92,7 @@ namespace SoundInstaller.ViewModels.SoundResDll
                 }
                 catch
                 {
+                    _result.SetLength(0);
                 }
             }
             return _result;
@@ -163,10 +165,11 @@ namespace SoundInstaller.ViewModels.SoundResDll
                 {
                     foreach (ZipEntry zipEntry in zip)
                     {
-                        // An empty target extracts into a folder named by the text before the
-                        // first dot, e.g. "D:\pack.v2.zip" gives "D:\pack".
+                        // An empty target extracts into a folder beside the archive, named by the
+                        // text before the first dot of its file name, e.g. "D:\pack.v2.zip" gives
+                        // "D:\pack".
                         if (string.IsNullOrEmpty(strUnZipPath))
-                            strUnZipPath = strZipPath.Split('.')[0];
+                            strUnZipPath = Path.Combine(Path.GetDirectoryName(strZipPath), Path.GetFileName(strZipPath).Split('.')[0]);
                         // With overWrite false, files already present are left untouched and no
                         // error is raised.
                         if (overWrite)
