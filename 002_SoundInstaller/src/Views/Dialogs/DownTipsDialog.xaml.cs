@@ -85,13 +85,11 @@ namespace SoundInstaller.Views.Dialogs
             // Success needs all four checks: no error, not cancelled, the file on disk, and a hash
             // match. GetFileMd5 returns uppercase hex, so RemoteFileDownloadMd5 must be uppercase
             // hex too, or a correct file is reported as failed.
-            if (e.Error == null && !e.Cancelled && File.Exists(FileSavePath) && GetFileMd5(FileSavePath) == RemoteFileDownloadMd5)
+            // File.Copy without overwrite throws if the target exists, so the old patch is then
+            // removed; if that delete fails, the failure layout is shown.
+            if (e.Error == null && !e.Cancelled && File.Exists(FileSavePath) && GetFileMd5(FileSavePath) == RemoteFileDownloadMd5
+                && DeleteFile(ConfigureKeys.SoftPath + @"SoundRes\" + ConfigureKeys.WadClientPatchFileName))
             {
-
-                // File.Copy without overwrite throws if the target exists, so the old patch is
-                // removed first. If the delete fails, DeleteFile only shows a message, and the
-                // copy below then throws.
-                DeleteFile(ConfigureKeys.SoftPath + @"SoundRes\" + ConfigureKeys.WadClientPatchFileName);
                 File.Copy(FileSavePath, ConfigureKeys.SoftPath + @"SoundRes\" + ConfigureKeys.WadClientPatchFileName);
 
                 
@@ -174,10 +172,9 @@ namespace SoundInstaller.Views.Dialogs
         }
 		
 		/// <summary>
-		/// A missing file is a no-op. Any failure is swallowed after showing a message, so callers
-		/// continue as if the delete had succeeded.
+		/// A missing file is a no-op. A failure shows a message and gives false.
 		/// </summary>
-		public void DeleteFile(string FilePath)
+		public bool DeleteFile(string FilePath)
         {
             try
             {
@@ -185,10 +182,12 @@ namespace SoundInstaller.Views.Dialogs
                 {
                     File.Delete(FilePath);
                 }
+                return true;
             }
             catch (Exception)
             {
                 MessageboxMaster.Show("删除文件出错，请重试！可能文件占用或者权限不够，试关闭文件夹及打开的文件以解除相关占用！");
+                return false;
             }
         }
 

@@ -30,7 +30,8 @@ namespace SoundInstaller.Views.Dialogs
         private void Img_Import_Drop(object sender, DragEventArgs e)
         {
             // Only the first path is used when several files are dropped.
-            FileImportPath = ((Array)(e.Data.GetData(DataFormats.FileDrop))).GetValue(0).ToString();
+            // Data that holds no file, such as dragged text, gives an empty path and is rejected.
+            FileImportPath = ((Array)(e.Data.GetData(DataFormats.FileDrop)))?.GetValue(0).ToString() ?? "";
             string extname = Path.GetExtension(FileImportPath);
 
             // The comparison is exact and case-sensitive, so ".TIMEWEJA" is rejected. This list
@@ -195,117 +196,129 @@ namespace SoundInstaller.Views.Dialogs
                 oldmd5 = ConfigureKeys.GRWadPatchMd5;
             }
             #endregion
-            //判断MD5值是否相等
-            if (GetFileMd5(FileImportPath) == oldmd5)
+            // An I/O error on this worker thread, say a locked voice file that the move below then
+            // finds in its way, ends in the failure screen rather than ending the process.
+            try
             {
-                
-                // Empties ImportTemp before unpacking so files left by an earlier import cannot be
-                // moved in by mistake.
-                InitialDirectory(true);
-                ZipUtils.Decompression(FileImportPath, ConfigureKeys.SoftPath + "ImportTemp\\", true);
-                //删除语音文件和对应的Timewe文件
-                DeleteFile(ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName);
-                DeleteFile(ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName + ".talrenor");
-                /*移动语音文件到SoundRes目录，并且拷贝对应的Timewe文件*/
-                //语音文件
-                File.Move(ConfigureKeys.SoftPath + "ImportTemp\\" + ConfigureKeys.WadClientFileName, ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName);
-                //Timewe文件
-                File.Copy(ConfigureKeys.SoftPath + "ImportTemp\\" + ConfigureKeys.WadClientFileName + ".talrenor", ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName + ".talrenor");
-                //确认文件是否存在
-                //写入Config.xml配置文件
-                if (File.Exists(ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName) & File.Exists(ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName + ".talrenor"))
+                //判断MD5值是否相等
+                if (GetFileMd5(FileImportPath) == oldmd5)
                 {
-                    // The dll is opened through a proxy in its own AppDomain so that
-                    // AppDomain.Unload afterwards drops whatever was loaded from it. The region
-                    // and version strings are copied into ConfigureKeys before the domain is
-                    // unloaded.
-                    AppDomain domain = AppDomain.CreateDomain("SoundInstaller");
-                    ProxyObject proxy = (ProxyObject)domain.CreateInstanceFromAndUnwrap("SoundInstaller.exe", "SoundInstaller.ViewModels.SoundResDll.ProxyObject");
-                    proxy.GetDllInfoImport(ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName);
-                    ConfigureKeys.WadRegionStr = proxy.wadRegionStr;
-                    ConfigureKeys.WadVersionStr = proxy.wadVersionStr;
-                    AppDomain.Unload(domain);
-                    //引用config.xml文件
-                    XElement xmlConfig = XDocument.Load("Config.xml").Root;
-                    XElement FileStatus = xmlConfig.Element("FileStatus");
-                    XElement Version = xmlConfig.Element("Version");
-                    try
+                
+                    // Empties ImportTemp before unpacking so files left by an earlier import cannot be
+                    // moved in by mistake.
+                    InitialDirectory(true);
+                    ZipUtils.Decompression(FileImportPath, ConfigureKeys.SoftPath + "ImportTemp\\", true);
+                    //删除语音文件和对应的Timewe文件
+                    DeleteFile(ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName);
+                    DeleteFile(ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName + ".talrenor");
+                    /*移动语音文件到SoundRes目录，并且拷贝对应的Timewe文件*/
+                    //语音文件
+                    File.Move(ConfigureKeys.SoftPath + "ImportTemp\\" + ConfigureKeys.WadClientFileName, ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName);
+                    //Timewe文件
+                    File.Copy(ConfigureKeys.SoftPath + "ImportTemp\\" + ConfigureKeys.WadClientFileName + ".talrenor", ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName + ".talrenor");
+                    //确认文件是否存在
+                    //写入Config.xml配置文件
+                    if (File.Exists(ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName) & File.Exists(ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName + ".talrenor"))
                     {
-                        // The config entry is chosen by the name the dll reports, not by the file
-                        // extension. If the reported name matches none of these branches, nothing
-                        // is saved, yet the success screen is still shown.
-                        if (ConfigureKeys.WadRegionStr == "Sound_ja_JP_wadclient.dll")
+                        // The dll is opened through a proxy in its own AppDomain so that
+                        // AppDomain.Unload afterwards drops whatever was loaded from it. The region
+                        // and version strings are copied into ConfigureKeys before the domain is
+                        // unloaded.
+                        AppDomain domain = AppDomain.CreateDomain("SoundInstaller");
+                        ProxyObject proxy = (ProxyObject)domain.CreateInstanceFromAndUnwrap("SoundInstaller.exe", "SoundInstaller.ViewModels.SoundResDll.ProxyObject");
+                        proxy.GetDllInfoImport(ConfigureKeys.SoftPath + "SoundRes\\" + ConfigureKeys.WadClientFileName);
+                        ConfigureKeys.WadRegionStr = proxy.wadRegionStr;
+                        ConfigureKeys.WadVersionStr = proxy.wadVersionStr;
+                        AppDomain.Unload(domain);
+                        //引用config.xml文件
+                        XElement xmlConfig = XDocument.Load("Config.xml").Root;
+                        XElement FileStatus = xmlConfig.Element("FileStatus");
+                        XElement Version = xmlConfig.Element("Version");
+                        try
                         {
-                            FileStatus.SetElementValue("EnableInstallStatusJP", "Install");
-                            Version.SetElementValue("WadClientVerJP", ConfigureKeys.WadVersionStr);
-                            xmlConfig.Save("Config.xml");
+                            // The config entry is chosen by the name the dll reports, not by the file
+                            // extension. If the reported name matches none of these branches, nothing
+                            // is saved, yet the success screen is still shown.
+                            if (ConfigureKeys.WadRegionStr == "Sound_ja_JP_wadclient.dll")
+                            {
+                                FileStatus.SetElementValue("EnableInstallStatusJP", "Install");
+                                Version.SetElementValue("WadClientVerJP", ConfigureKeys.WadVersionStr);
+                                xmlConfig.Save("Config.xml");
 
+                            }
+                            if (ConfigureKeys.WadRegionStr == "Sound_ko_KR_wadclient.dll")
+                            {
+                                FileStatus.SetElementValue("EnableInstallStatusKR", "Install");
+                                Version.SetElementValue("WadClientVerKR", ConfigureKeys.WadVersionStr);
+                                xmlConfig.Save("Config.xml");
+                            }
+                            if (ConfigureKeys.WadRegionStr == "Sound_ru_RU_wadclient.dll")
+                            {
+                                FileStatus.SetElementValue("EnableInstallStatusRU", "Install");
+                                Version.SetElementValue("WadClientVerRU", ConfigureKeys.WadVersionStr);
+                                xmlConfig.Save("Config.xml");
+                            }
+                            if (ConfigureKeys.WadRegionStr == "Sound_fr_FR_wadclient.dll")
+                            {
+                                FileStatus.SetElementValue("EnableInstallStatusFR", "Install");
+                                Version.SetElementValue("WadClientVerFR", ConfigureKeys.WadVersionStr);
+                                xmlConfig.Save("Config.xml");
+                            }
+                            if (ConfigureKeys.WadRegionStr == "Sound_el_GR_wadclient.dll")
+                            {
+                                FileStatus.SetElementValue("EnableInstallStatusGR", "Install");
+                                Version.SetElementValue("WadClientVerGR", ConfigureKeys.WadVersionStr);
+                                xmlConfig.Save("Config.xml");
+                            }
+                            // Patch branches record only a version; the install status is set only for
+                            // full voice packs.
+                            if (ConfigureKeys.WadRegionStr == "Sound_ja_JP_Patch.dll")
+                            {
+                                Version.SetElementValue("WadPatchVerJP", ConfigureKeys.WadVersionStr);
+                                xmlConfig.Save("Config.xml");
+                            }
+                            if (ConfigureKeys.WadRegionStr == "Sound_ko_KR_Patch.dll")
+                            {
+                                Version.SetElementValue("WadPatchVerKR", ConfigureKeys.WadVersionStr);
+                                xmlConfig.Save("Config.xml");
+                            }
+                            if (ConfigureKeys.WadRegionStr == "Sound_ru_RU_Patch.dll")
+                            {
+                                Version.SetElementValue("WadPatchVerRU", ConfigureKeys.WadVersionStr);
+                                xmlConfig.Save("Config.xml");
+                            }
+                            if (ConfigureKeys.WadRegionStr == "Sound_fr_FR_Patch.dll")
+                            {
+                                Version.SetElementValue("WadPatchVerFR", ConfigureKeys.WadVersionStr);
+                                xmlConfig.Save("Config.xml");
+                            }
+                            if (ConfigureKeys.WadRegionStr == "Sound_el_GR_Patch.dll")
+                            {
+                                Version.SetElementValue("WadPatchVerGR", ConfigureKeys.WadVersionStr);
+                                xmlConfig.Save("Config.xml");
+                            }
+                            // The worker thread cannot touch controls directly, so UI updates are
+                            // queued to the UI thread.
+                            Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                ImportSuccessUI_Content();
+                            }));
+                            //删除临时文件夹
+                            InitialDirectory(false);
                         }
-                        if (ConfigureKeys.WadRegionStr == "Sound_ko_KR_wadclient.dll")
+                        catch (Exception)
                         {
-                            FileStatus.SetElementValue("EnableInstallStatusKR", "Install");
-                            Version.SetElementValue("WadClientVerKR", ConfigureKeys.WadVersionStr);
-                            xmlConfig.Save("Config.xml");
+                            Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                ImportFailedUI_Content("导入操作异常，写入配置文件失败，请重新导入！");
+                            }));
                         }
-                        if (ConfigureKeys.WadRegionStr == "Sound_ru_RU_wadclient.dll")
-                        {
-                            FileStatus.SetElementValue("EnableInstallStatusRU", "Install");
-                            Version.SetElementValue("WadClientVerRU", ConfigureKeys.WadVersionStr);
-                            xmlConfig.Save("Config.xml");
-                        }
-                        if (ConfigureKeys.WadRegionStr == "Sound_fr_FR_wadclient.dll")
-                        {
-                            FileStatus.SetElementValue("EnableInstallStatusFR", "Install");
-                            Version.SetElementValue("WadClientVerFR", ConfigureKeys.WadVersionStr);
-                            xmlConfig.Save("Config.xml");
-                        }
-                        if (ConfigureKeys.WadRegionStr == "Sound_el_GR_wadclient.dll")
-                        {
-                            FileStatus.SetElementValue("EnableInstallStatusGR", "Install");
-                            Version.SetElementValue("WadClientVerGR", ConfigureKeys.WadVersionStr);
-                            xmlConfig.Save("Config.xml");
-                        }
-                        // Patch branches record only a version; the install status is set only for
-                        // full voice packs.
-                        if (ConfigureKeys.WadRegionStr == "Sound_ja_JP_Patch.dll")
-                        {
-                            Version.SetElementValue("WadPatchVerJP", ConfigureKeys.WadVersionStr);
-                            xmlConfig.Save("Config.xml");
-                        }
-                        if (ConfigureKeys.WadRegionStr == "Sound_ko_KR_Patch.dll")
-                        {
-                            Version.SetElementValue("WadPatchVerKR", ConfigureKeys.WadVersionStr);
-                            xmlConfig.Save("Config.xml");
-                        }
-                        if (ConfigureKeys.WadRegionStr == "Sound_ru_RU_Patch.dll")
-                        {
-                            Version.SetElementValue("WadPatchVerRU", ConfigureKeys.WadVersionStr);
-                            xmlConfig.Save("Config.xml");
-                        }
-                        if (ConfigureKeys.WadRegionStr == "Sound_fr_FR_Patch.dll")
-                        {
-                            Version.SetElementValue("WadPatchVerFR", ConfigureKeys.WadVersionStr);
-                            xmlConfig.Save("Config.xml");
-                        }
-                        if (ConfigureKeys.WadRegionStr == "Sound_el_GR_Patch.dll")
-                        {
-                            Version.SetElementValue("WadPatchVerGR", ConfigureKeys.WadVersionStr);
-                            xmlConfig.Save("Config.xml");
-                        }
-                        // The worker thread cannot touch controls directly, so UI updates are
-                        // queued to the UI thread.
-                        Dispatcher.BeginInvoke(new Action(() =>
-                        {
-                            ImportSuccessUI_Content();
-                        }));
-                        //删除临时文件夹
-                        InitialDirectory(false);
                     }
-                    catch (Exception)
+                    else
                     {
                         Dispatcher.BeginInvoke(new Action(() =>
                         {
-                            ImportFailedUI_Content("导入操作异常，写入配置文件失败，请重新导入！");
+                            ImportFailedUI_Content("导入失败，请以管理员身份运行重新试试！");
                         }));
                     }
                 }
@@ -313,15 +326,15 @@ namespace SoundInstaller.Views.Dialogs
                 {
                     Dispatcher.BeginInvoke(new Action(() =>
                     {
-                        ImportFailedUI_Content("导入失败，请以管理员身份运行重新试试！");
+                        ImportFailedUI_Content("文件已损坏或者未下载完整，请重新下载！");
                     }));
                 }
             }
-            else
+            catch (Exception)
             {
                 Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    ImportFailedUI_Content("文件已损坏或者未下载完整，请重新下载！");
+                    ImportFailedUI_Content("导入失败，请以管理员身份运行重新试试！");
                 }));
             }
             if (_startThread!=null)
