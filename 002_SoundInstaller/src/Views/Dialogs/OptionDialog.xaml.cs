@@ -66,8 +66,10 @@ namespace SoundInstaller.Views.Dialogs
             if(ConfigureKeys.AppCardBtnRegion == "zh_CN")
             {
                 SetUIStyle();
-                InitialAatroxDatas6();
-                WriteCfgFile();
+                if (!InitialAatroxDatas6() || !WriteCfgFile())
+                {
+                    return;
+                }
                 
                 try
                 {
@@ -217,7 +219,10 @@ namespace SoundInstaller.Views.Dialogs
         public void StartInstall_en_US()
         {//开始安装美服语音
             InitialDirectory();//创建LOL目录下的Timewe文件夹，删掉之前的
-            InitialAatroxDatas6();//还原新闻资讯的的资源文本为Datas6.zip输出到lol/game下，保证资讯文本不会英文化
+            if (!InitialAatroxDatas6())//还原新闻资讯的的资源文本为Datas6.zip输出到lol/game下，保证资讯文本不会英文化
+            {
+                return;
+            }
             ZipUtils.Decompression(ConfigureKeys.GamePath + @"\Game\Datas6.zip", ConfigureKeys.GamePath + @"\Game\Talrenor\", true);
             // ProxyObject is created in its own AppDomain. That domain is unloaded once the fix
             // archive has been released.
@@ -227,11 +232,21 @@ namespace SoundInstaller.Views.Dialogs
             // repacked archive.
             if(File.Exists(ConfigureKeys.SoftPath+@"SoundRes\Sound_Fix.dll"))//美服特殊 
             {
-                po.ReleaseWad(ConfigureKeys.SoftPath + @"SoundRes\Sound_Fix.dll", ConfigureKeys.GamePath + @"\Game\Talrenor\SoundTalrenorFix.zip");
-                ZipUtils.Decompression(ConfigureKeys.GamePath + @"\Game\Talrenor\SoundTalrenorFix.zip", ConfigureKeys.GamePath + @"\Game\Talrenor\", true);
-                // Only the extracted files are needed. The temporary zip is removed so it does not
-                // stay in Talrenor.
-                File.Delete(ConfigureKeys.GamePath + @"\Game\Talrenor\SoundTalrenorFix.zip");
+                // An I/O error here would otherwise end the process from this worker thread.
+                try
+                {
+                    po.ReleaseWad(ConfigureKeys.SoftPath + @"SoundRes\Sound_Fix.dll", ConfigureKeys.GamePath + @"\Game\Talrenor\SoundTalrenorFix.zip");
+                    ZipUtils.Decompression(ConfigureKeys.GamePath + @"\Game\Talrenor\SoundTalrenorFix.zip", ConfigureKeys.GamePath + @"\Game\Talrenor\", true);
+                    // Only the extracted files are needed. The temporary zip is removed so it does not
+                    // stay in Talrenor.
+                    File.Delete(ConfigureKeys.GamePath + @"\Game\Talrenor\SoundTalrenorFix.zip");
+                }
+                catch (Exception)
+                {
+                    AppDomain.Unload(domain);
+                    MessageboxMaster.Show("应用语音出错，请重试！可能文件占用或者权限不够，试关闭文件夹及打开的文件以解除相关占用！", "提示");
+                    return;
+                }
             }
             
             po = null;
@@ -251,7 +266,10 @@ namespace SoundInstaller.Views.Dialogs
                 MessageboxMaster.Show("应用语音出错，请重试！可能文件占用或者权限不够，试关闭文件夹及打开的文件以解除相关占用！", "提示");
                 return;
             }
-            WriteCfgFile();
+            if (!WriteCfgFile())
+            {
+                return;
+            }
             try
             {
                 configXmlHelper.SetRegionInstalled();
@@ -281,7 +299,10 @@ namespace SoundInstaller.Views.Dialogs
         public void StartInstallWadClient()
         {
             InitialDirectory();//创建LOL目录下的Timewe文件夹，删掉之前的
-            InitialAatroxDatas6();//还原新闻资讯的的资源文本为Datas6.zip输出到lol/game下，保证资讯文本不会英文化
+            if (!InitialAatroxDatas6())//还原新闻资讯的的资源文本为Datas6.zip输出到lol/game下，保证资讯文本不会英文化
+            {
+                return;
+            }
             ZipUtils.Decompression(ConfigureKeys.GamePath + @"\Game\Datas6.zip", ConfigureKeys.GamePath + @"\Game\Talrenor\", true);
             ExtractWadFile();//语言
             if (File.Exists(ConfigureKeys.SoftPath + @"SoundRes\"+ConfigureKeys.WadClientPatchFileName)&File.Exists(ConfigureKeys.SoftPath + @"SoundRes\" + ConfigureKeys.WadClientPatchFileName+".talrenor"))
@@ -303,7 +324,10 @@ namespace SoundInstaller.Views.Dialogs
                 MessageboxMaster.Show("应用语音出错，请重试！可能文件占用或者权限不够，试关闭文件夹及打开的文件以解除相关占用！", "提示");
                 return;
             }
-            WriteCfgFile();
+            if (!WriteCfgFile())
+            {
+                return;
+            }
             try
             {
                 configXmlHelper.SetRegionInstalled();
@@ -345,25 +369,39 @@ namespace SoundInstaller.Views.Dialogs
         }
         /// <summary>
         /// FileMode.CreateNew throws if the file still exists. That is why each write is preceded
-        /// by DeleteFile; nothing here catches that throw.
+        /// by DeleteFile; a throw, such as from a file that could not be deleted, is reported and
+        /// gives false.
         /// </summary>
-        public void InitialAatroxDatas6()
+        public bool InitialAatroxDatas6()
         {//输出AatroxDatas6文件到lol/game下
-            DeleteFile(ConfigureKeys.GamePath + @"\Game\Aatrox.zip");
-            byte[] filesBytes = ResourceSound.Aatrox;
-            FileStream outF = new FileStream(ConfigureKeys.GamePath + @"\Game\Aatrox.zip", FileMode.CreateNew);//创建并读写
-            outF.Write(filesBytes, 0, filesBytes.Length);
-            outF.Close();
-            DeleteFile(ConfigureKeys.GamePath + @"\Game\Datas6.zip");
-            byte[] filesBytes1 = ResourceSound.Datas6;
-            FileStream outF1 = new FileStream(ConfigureKeys.GamePath + @"\Game\Datas6.zip", FileMode.CreateNew);//创建并读写
-            outF1.Write(filesBytes1, 0, filesBytes1.Length);
-            outF1.Close();
+            try
+            {
+                DeleteFile(ConfigureKeys.GamePath + @"\Game\Aatrox.zip");
+                byte[] filesBytes = ResourceSound.Aatrox;
+                FileStream outF = new FileStream(ConfigureKeys.GamePath + @"\Game\Aatrox.zip", FileMode.CreateNew);//创建并读写
+                outF.Write(filesBytes, 0, filesBytes.Length);
+                outF.Close();
+                DeleteFile(ConfigureKeys.GamePath + @"\Game\Datas6.zip");
+                byte[] filesBytes1 = ResourceSound.Datas6;
+                FileStream outF1 = new FileStream(ConfigureKeys.GamePath + @"\Game\Datas6.zip", FileMode.CreateNew);//创建并读写
+                outF1.Write(filesBytes1, 0, filesBytes1.Length);
+                outF1.Close();
+            }
+            catch (Exception)
+            {
+                MessageboxMaster.Show("应用语音出错，请重试！可能文件占用或者权限不够，试关闭文件夹及打开的文件以解除相关占用！", "提示");
+                return false;
+            }
+            return true;
         }
         /// <summary>
-        /// Reads every entry of the Chinese localized wad decompressed and writes it to the
-        /// FontFixRegion file. A duplicate hash makes Dictionary.Add throw, which ends up in the
-        /// catch.
+        /// XXHash64 of "data/menu/fontconfig_zh_cn.txt", the Chinese text's entry in the wad.
+        /// </summary>
+        const ulong ChineseTextHash = 0x2D845C67A39BD6FE;
+        /// <summary>
+        /// Reads every entry of the Chinese localized wad decompressed and writes the Chinese text
+        /// entry to the FontFixRegion file. A duplicate hash makes Dictionary.Add throw, which
+        /// ends up in the catch.
         /// </summary>
         public void ExtractWadFile()
         {//获取lol汉化文本
@@ -379,7 +417,10 @@ namespace SoundInstaller.Views.Dialogs
                         }
                         Parallel.ForEach(entryDictionary, entry =>
                         {
-                            File.WriteAllBytes(ConfigureKeys.GamePath + @"\Game\Talrenor\DATA\Menu\" + FontFixRegion, entry.Value);
+                            if (entry.Key == ChineseTextHash)
+                            {
+                                File.WriteAllBytes(ConfigureKeys.GamePath + @"\Game\Talrenor\DATA\Menu\" + FontFixRegion, entry.Value);
+                            }
                         });
                     }
 
@@ -395,17 +436,19 @@ namespace SoundInstaller.Views.Dialogs
         /// <summary>
         /// Replaces the whole file. For ja_JP it becomes "[General]" and
         /// "LanguageLocaleRegion=ja_JP" on two lines. GameCfgPath is appended directly to GamePath,
-        /// so it must start with a separator.
+        /// so it must start with a separator. A failure is reported and gives false.
         /// </summary>
-        public void WriteCfgFile()
+        public bool WriteCfgFile()
         {//每次都重写cfg
             try
             {
                 File.WriteAllText(ConfigureKeys.GamePath + ConfigureKeys.GameCfgPath, "[General]" + Environment.NewLine + "LanguageLocaleRegion=" + ConfigureKeys.AppCardBtnRegion);
+                return true;
             }
             catch (Exception)
             {
                 MessageboxMaster.Show("写Cfg配置文件出错，可能文件占用或者权限不够！试以管理员身份运行本助手！", "提示");
+                return false;
             }
         }
         /// <summary>
