@@ -101,10 +101,13 @@ namespace SoundInstaller.ViewModels
             if (ConfigureKeys.AppLatesVer > ConfigureKeys.AppVersion)
             {
                 // Old temp copies are removed first because File.Copy without overwrite throws if
-                // the target exists. If a delete fails, only a message is shown and the copy below
-                // throws.
+                // the target exists. If a delete fails, its message is shown and the update stops.
                 DeleteFile(ConfigureKeys.AutoUpdater_temp);
                 DeleteFile(ConfigureKeys.AutoUpdater_tempconfig);
+                if (File.Exists(ConfigureKeys.AutoUpdater_temp) || File.Exists(ConfigureKeys.AutoUpdater_tempconfig))
+                {
+                    return;
+                }
                 File.Copy(ConfigureKeys.AutoUpdater, ConfigureKeys.AutoUpdater_temp);
                 File.Copy(ConfigureKeys.AutoUpdaterconfig, ConfigureKeys.AutoUpdater_tempconfig);
                 Process _proc = new Process();

@@ -75,6 +75,11 @@ namespace SoundInstaller.ViewModels.Dialogs
                 //删除更新器上个版本的Temp
                 DeleteFile(ConfigureKeys.AutoUpdater_temp);
                 DeleteFile(ConfigureKeys.AutoUpdater_tempconfig);
+                // A copy that could not be deleted has had its message; copying over it would throw.
+                if (File.Exists(ConfigureKeys.AutoUpdater_temp) || File.Exists(ConfigureKeys.AutoUpdater_tempconfig))
+                {
+                    return;
+                }
                 //备份真正需要更新的程序为Temp 并运行更新器
                 File.Copy(ConfigureKeys.AutoUpdater, ConfigureKeys.AutoUpdater_temp);
                 File.Copy(ConfigureKeys.AutoUpdaterconfig, ConfigureKeys.AutoUpdater_tempconfig);

@@ -134,7 +134,7 @@ namespace SoundInstaller.ViewModels.SoundResDll
             return statue;
         }
 
-        public void GetRemoteVersionInfo()
+        public bool GetRemoteVersionInfo()
         {
             if (CheckServerState("www.vendor.example"))
             {
@@ -173,17 +173,18 @@ namespace SoundInstaller.ViewModels.SoundResDll
                     ConfigureKeys.PatchUpdateInfo1 = xmlDoc.SelectSingleNode("/RootCfgR/PatchUpdateInfo1").InnerText;
                     ConfigureKeys.PatchUpdateInfo2 = xmlDoc.SelectSingleNode("/RootCfgR/PatchUpdateInfo2").InnerText;
                     ConfigureKeys.PatchUpdateInfo3 = xmlDoc.SelectSingleNode("/RootCfgR/PatchUpdateInfo3").InnerText;
-
+                    return true;
                 }
                 catch (Exception)
                 {
                     MessageboxMaster.Show("获取版本信息失败[5]，请检查网络连接！","提示");
+                    return false;
                 }
             }
             else
             {
                 MessageboxMaster.Show("获取版本信息失败[4]，请检查网络连接！","提示");
-                return;
+                return false;
             }
         }
 
@@ -290,7 +291,11 @@ namespace SoundInstaller.ViewModels.SoundResDll
             XElement xVersion = xRoot.Element("Version");
             XElement xFileStatus = xRoot.Element("FileStatus");
 
-            GetRemoteVersionInfo();
+            // Without the remote versions the statuses stay as they were saved.
+            if (!GetRemoteVersionInfo())
+            {
+                return;
+            }
 
             GetConfigXmlFileInfo();
 

@@ -15,7 +15,7 @@ namespace SoundInstaller.Views.Dialogs
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Assigning replaces the text, so repeated Loaded events never stack version strings.
-            TB_Version.Text = "Version  " + ConfigureKeys.AppVersion + "-public (";
+            TB_Version.Text = "Version  " + ConfigureKeys.AppVersion + "-public";
         }
     }
 }

@@ -19,15 +19,16 @@ namespace SoundInstaller.Views.Dialogs
             InitializeComponent();
         }
         /// <summary>
-        /// Reloads the config on each open so the box shows the saved path. Selecting the manual
-        /// item fires its Selected handler, which writes "true" to the config every time.
+        /// Reloads the config on each open so the boxes show the saved path and download method.
+        /// Selecting the saved method's item fires its Selected handler, which writes the same
+        /// value back.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             configXmlHelper.GetConfigXmlFileInfo();
             TB_GamePath.Text = ConfigureKeys.GamePath;
             TB_GamePath.IsEnabled = true;
-            CB_ManualDownload.IsSelected = true;
+            (ConfigureKeys.IsManualDownload == "false" ? CB_AutoDownlaod : CB_ManualDownload).IsSelected = true;
 
         }
         private void Kind_SelectGamePath_MouseDown(object sender, MouseButtonEventArgs e)
