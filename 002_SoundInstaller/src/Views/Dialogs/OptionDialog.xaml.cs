@@ -254,7 +254,10 @@ namespace SoundInstaller.Views.Dialogs
             // Set before ExtractWadFile, which uses it as the output file name.
             FontFixRegion = "fontconfig_en_US.txt";
             ExtractWadFile();//语言
-            RePackSoundFixFile();//重打包为SoundFix.zip,并初始化
+            if (!RePackSoundFixFile())//重打包为SoundFix.zip,并初始化
+            {
+                return;
+            }
             // File.Move does not overwrite, so the old Datas6.zip has to be gone first.
             DeleteFile(ConfigureKeys.GamePath + @"\Game\Datas6.zip");
             try
@@ -309,7 +312,10 @@ namespace SoundInstaller.Views.Dialogs
             {
                 ZipUtils.Decompression(ConfigureKeys.SoftPath + @"SoundRes\" + ConfigureKeys.WadClientPatchFileName+".talrenor", ConfigureKeys.GamePath + @"\Game\Talrenor\", true);
             }
-            RePackSoundFixFile();//重打包为SoundFix.zip,并初始化
+            if (!RePackSoundFixFile())//重打包为SoundFix.zip,并初始化
+            {
+                return;
+            }
             try
             {
                 // File.Copy and File.Move here do not overwrite. If a delete fails, the copy or
@@ -471,21 +477,25 @@ namespace SoundInstaller.Views.Dialogs
         }
         /// <summary>
         /// Only the Talrenor\DATA folder goes into SoundFix.zip. Any older SoundFix.zip is removed
-        /// first.
+        /// first. A failure is reported and gives false.
         /// </summary>
-        public void RePackSoundFixFile()
+        public bool RePackSoundFixFile()
         {//重新打包修改过的文件夹
             try
             {
                 List<string> dirList = new List<string>();
                 dirList.Add(ConfigureKeys.GamePath + @"\Game\Talrenor\DATA");                           
                 DeleteFile(ConfigureKeys.GamePath + @"\Game\Talrenor\SoundFix.zip");
-                ZipUtils.CompressMulti(dirList, ConfigureKeys.GamePath + @"\Game\Talrenor\SoundFix.zip",true);
+                if (ZipUtils.CompressMulti(dirList, ConfigureKeys.GamePath + @"\Game\Talrenor\SoundFix.zip",true))
+                {
+                    return true;
+                }
             }
             catch (Exception)
             {
-                MessageboxMaster.Show("重新打包文件出错，请重试！可能文件占用或者权限不够，试关闭文件夹及打开的文件以解除相关占用！", "提示");
             }
+            MessageboxMaster.Show("重新打包文件出错，请重试！可能文件占用或者权限不够，试关闭文件夹及打开的文件以解除相关占用！", "提示");
+            return false;
         }
         /// <summary>
         /// Removes all of Talrenor, including extracted and repacked files. If the folder is
