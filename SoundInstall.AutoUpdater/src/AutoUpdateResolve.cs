@@ -46,15 +46,11 @@ namespace SoundInstall.AutoUpdater
         /// </summary>
         public string GetFileMd5(string filePath)
         {
-            var fileMd5 = "";
             // 计算文件的MD5值
             using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                fileMd5 = BitConverter.ToString(Md5Algorithm.ComputeHash(fileStream)).ToLower().Replace("-", string.Empty);
+                return BitConverter.ToString(Md5Algorithm.ComputeHash(fileStream)).Replace("-", string.Empty);
             }
-
-
-            return fileMd5.ToUpper();
         }
 
         /// <summary>

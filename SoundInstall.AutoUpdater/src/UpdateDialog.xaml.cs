@@ -133,13 +133,7 @@ namespace SoundInstall.AutoUpdater
         public void DownloadUI_Content()
         {
             this.TB_UpdateDownload_TB.Text = "正在下载更新文件，请稍后....";
-            Thickness tk_updateDownload = new Thickness();
-            tk_updateDownload.Left = 23;
-            tk_updateDownload.Top = 0;
-            tk_updateDownload.Right = -4;
-            tk_updateDownload.Bottom = 0;
-
-            TB_UpdateDownload_TB.Margin = tk_updateDownload;
+            TB_UpdateDownload_TB.Margin = new Thickness(23, 0, -4, 0);
             TB_UpdateDownload_TB.Foreground = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#5458AF"));
             TB_UpdateDownload_TB.Visibility = System.Windows.Visibility.Visible;//显示下载状态（正在下载...）
             UpdateProgressBar.Visibility = System.Windows.Visibility.Visible;//下载进度条显示
@@ -168,12 +162,7 @@ namespace SoundInstall.AutoUpdater
         public void DownloadSuccessUI_Content()
         {
             this.TB_UpdateDownload_TB.Text = "更新完成，请重新启动软件！";
-            Thickness tk_updateDownload = new Thickness();
-            tk_updateDownload.Left = 27;
-            tk_updateDownload.Top = 0;
-            tk_updateDownload.Right = 1;
-            tk_updateDownload.Bottom = 0;
-            TB_UpdateDownload_TB.Margin = tk_updateDownload;
+            TB_UpdateDownload_TB.Margin = new Thickness(27, 0, 1, 0);
             TB_UpdateDownload_TB.Foreground = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#5458AF"));
 
           //实际消息显示
@@ -192,12 +181,7 @@ namespace SoundInstall.AutoUpdater
         {
             this.TB_UpdateDownload_TB.Foreground = Brushes.Red;
             this.TB_UpdateDownload_TB.Text = "更新失败，请重试！";
-            Thickness tk_updateDownload = new Thickness();
-            tk_updateDownload.Left = 25;
-            tk_updateDownload.Top = 0;
-            tk_updateDownload.Right = -4;
-            tk_updateDownload.Bottom = 0;
-            TB_UpdateDownload_TB.Margin = tk_updateDownload;
+            TB_UpdateDownload_TB.Margin = new Thickness(25, 0, -4, 0);
             StatuspBar.Visibility = System.Windows.Visibility.Visible; //下载状态条显示
 
             //实际消息显示

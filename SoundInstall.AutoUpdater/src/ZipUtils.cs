@@ -131,11 +131,11 @@ namespace SoundInstall.AutoUpdater
         {
             try
             {
-                ReadOptions proCessingOptions = new ReadOptions();
+                ReadOptions readOptions = new ReadOptions();
                 //中文支持
-                proCessingOptions.Encoding = System.Text.Encoding.Default;
+                readOptions.Encoding = System.Text.Encoding.Default;
                 //读取压缩包
-                using (ZipFile zip = Ionic.Zip.ZipFile.Read(strZipPath, proCessingOptions))
+                using (ZipFile zip = ZipFile.Read(strZipPath, readOptions))
                 {
                     foreach (ZipEntry tmpEntry in zip)
                     {
