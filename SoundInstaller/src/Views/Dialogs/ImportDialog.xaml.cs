@@ -65,15 +65,15 @@ namespace SoundInstaller.Views.Dialogs
         string FileImportPath = "";
         private void Img_Import_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            Microsoft.Win32.OpenFileDialog chatFileOpenFileDialog = new Microsoft.Win32.OpenFileDialog();
-            chatFileOpenFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-            chatFileOpenFileDialog.Title = "请选择语音模块文件（或补丁文件）";
-            chatFileOpenFileDialog.RestoreDirectory = true;
-            chatFileOpenFileDialog.CheckFileExists = true;
-            chatFileOpenFileDialog.Filter = "语音模块文件(*.timeweja,*.timeweko,*.timeweru,*.timewefr,*.timeweel,*.patchja,*.patchko,*.patchru,*.patchfr,*.patchel)| *.timeweja;*.timeweko;*.timeweru;*.timewefr;*.timeweel;*.patchja;*.patchko;*.patchru;*.patchfr;*.patchel";
-            if (chatFileOpenFileDialog.ShowDialog() == true)
+            Microsoft.Win32.OpenFileDialog openFileDialog = new Microsoft.Win32.OpenFileDialog();
+            openFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+            openFileDialog.Title = "请选择语音模块文件（或补丁文件）";
+            openFileDialog.RestoreDirectory = true;
+            openFileDialog.CheckFileExists = true;
+            openFileDialog.Filter = "语音模块文件(*.timeweja,*.timeweko,*.timeweru,*.timewefr,*.timeweel,*.patchja,*.patchko,*.patchru,*.patchfr,*.patchel)| *.timeweja;*.timeweko;*.timeweru;*.timewefr;*.timeweel;*.patchja;*.patchko;*.patchru;*.patchfr;*.patchel";
+            if (openFileDialog.ShowDialog() == true)
             {
-                FileImportPath = chatFileOpenFileDialog.FileName;
+                FileImportPath = openFileDialog.FileName;
                 StartImportUI_Content();
                 _startThread = new Thread(ImportWadClient) { IsBackground = true };
                 _startThread.SetApartmentState(ApartmentState.STA);
@@ -137,10 +137,9 @@ namespace SoundInstaller.Views.Dialogs
         #region 导入函数
         public void ImportWadClient()
         {
-            string oldmd5 = "";
+            string remoteMd5 = "";
             ConfigXmlHelper configxml = new ConfigXmlHelper();
             configxml.GetRemoteVersionInfo();
-            string filename = Path.GetFileName(FileImportPath);
             string extname = Path.GetExtension(FileImportPath);
             #region 确定模块WadName 以及文件MD5
             // WadClientFileName is static and shared. It names both the entry expected in the
@@ -148,52 +147,52 @@ namespace SoundInstaller.Views.Dialogs
             if (extname == ".timeweja")
             {
                 ConfigureKeys.WadClientFileName = "Sound_ja_JP_wadclient.dll";
-                oldmd5 = ConfigureKeys.JPWadMd5;
+                remoteMd5 = ConfigureKeys.JPWadMd5;
             }
             if (extname == ".timeweko")
             {
                 ConfigureKeys.WadClientFileName = "Sound_ko_KR_wadclient.dll";
-                oldmd5 = ConfigureKeys.KRWadMd5;
+                remoteMd5 = ConfigureKeys.KRWadMd5;
             }
             if (extname == ".timeweru")
             {
                 ConfigureKeys.WadClientFileName = "Sound_ru_RU_wadclient.dll";
-                oldmd5 = ConfigureKeys.RUWadMd5;
+                remoteMd5 = ConfigureKeys.RUWadMd5;
             }
             if (extname == ".timewefr")
             {
                 ConfigureKeys.WadClientFileName = "Sound_fr_FR_wadclient.dll";
-                oldmd5 = ConfigureKeys.FRWadMd5;
+                remoteMd5 = ConfigureKeys.FRWadMd5;
             }
             if (extname == ".timeweel")
             {
                 ConfigureKeys.WadClientFileName = "Sound_el_GR_wadclient.dll";
-                oldmd5 = ConfigureKeys.GRWadMd5;
+                remoteMd5 = ConfigureKeys.GRWadMd5;
             }
             if (extname == ".patchja")
             {
                 ConfigureKeys.WadClientFileName = "Sound_ja_JP_Patch.dll";
-                oldmd5 = ConfigureKeys.JPWadPatchMd5;
+                remoteMd5 = ConfigureKeys.JPWadPatchMd5;
             }
             if (extname == ".patchko")
             {
                 ConfigureKeys.WadClientFileName = "Sound_ko_KR_Patch.dll";
-                oldmd5 = ConfigureKeys.KRWadPatchMd5;
+                remoteMd5 = ConfigureKeys.KRWadPatchMd5;
             }
             if (extname == ".patchru")
             {
                 ConfigureKeys.WadClientFileName = "Sound_ru_RU_Patch.dll";
-                oldmd5 = ConfigureKeys.RUWadPatchMd5;
+                remoteMd5 = ConfigureKeys.RUWadPatchMd5;
             }
             if (extname == ".patchfr")
             {
                 ConfigureKeys.WadClientFileName = "Sound_fr_FR_Patch.dll";
-                oldmd5 = ConfigureKeys.FRWadPatchMd5;
+                remoteMd5 = ConfigureKeys.FRWadPatchMd5;
             }
             if (extname == ".patchel")
             {
                 ConfigureKeys.WadClientFileName = "Sound_el_GR_Patch.dll";
-                oldmd5 = ConfigureKeys.GRWadPatchMd5;
+                remoteMd5 = ConfigureKeys.GRWadPatchMd5;
             }
             #endregion
             // An I/O error on this worker thread, say a locked voice file that the move below then
@@ -201,7 +200,7 @@ namespace SoundInstaller.Views.Dialogs
             try
             {
                 //判断MD5值是否相等
-                if (GetFileMd5(FileImportPath) == oldmd5)
+                if (GetFileMd5(FileImportPath) == remoteMd5)
                 {
                 
                     // Empties ImportTemp before unpacking so files left by an earlier import cannot be
@@ -381,8 +380,7 @@ namespace SoundInstaller.Views.Dialogs
         {
             using (FileStream file = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                byte[] retVal = Md5Algorithm.ComputeHash(file);
-                return BitConverter.ToString(retVal).ToLower().Replace("-", string.Empty).ToUpper();
+                return BitConverter.ToString(Md5Algorithm.ComputeHash(file)).Replace("-", string.Empty);
             }
         }
 
