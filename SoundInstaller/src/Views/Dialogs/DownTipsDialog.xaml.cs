@@ -102,10 +102,10 @@ namespace SoundInstaller.Views.Dialogs
                
                 proxy.GetDllInfoImport(ConfigureKeys.SoftPath + @"SoundRes\" + ConfigureKeys.WadClientPatchFileName);
 
-                ConfigXmlHelper c = new ConfigXmlHelper();
+                ConfigXmlHelper configXmlHelper = new ConfigXmlHelper();
                 // The version must be read through the proxy before the domain is unloaded. Calls
                 // on a proxy into an unloaded domain throw.
-                c.SetWadPatchVer(ConfigureKeys.AppCardBtnRegion, proxy.wadVersionStr);
+                configXmlHelper.SetWadPatchVer(ConfigureKeys.AppCardBtnRegion, proxy.wadVersionStr);
                 
 
                 proxy = null;
@@ -114,8 +114,7 @@ namespace SoundInstaller.Views.Dialogs
                 AppDomain.Unload(CrossAppDomain);
                
                 TB_UpdateDownload_TB.Text = "补丁更新完成，请重新安装语音！";
-                Thickness s = new Thickness(27, 0, 1, 0);
-                TB_UpdateDownload_TB.Margin = s;
+                TB_UpdateDownload_TB.Margin = new Thickness(27, 0, 1, 0);
                 TB_UpdateDownload_TB.Foreground = new SolidColorBrush((Color)(System.Windows.Media.ColorConverter.ConvertFromString("#5458AF")));
                
                 TB_UpdateInfo.Visibility = System.Windows.Visibility.Hidden;
@@ -135,8 +134,7 @@ namespace SoundInstaller.Views.Dialogs
                 // made available.
                 TB_UpdateDownload_TB.Foreground = System.Windows.Media.Brushes.Red;
                 TB_UpdateDownload_TB.Text = "补丁更新失败，请重试！";
-                Thickness s = new Thickness(23, 0, -4, 0);
-                TB_UpdateDownload_TB.Margin = s;
+                TB_UpdateDownload_TB.Margin = new Thickness(23, 0, -4, 0);
                 StatuspBar.Visibility = Visibility.Visible;
                
                 TB_UpdateInfo.Visibility = System.Windows.Visibility.Hidden;
@@ -163,10 +161,8 @@ namespace SoundInstaller.Views.Dialogs
            
             using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                // Produces 32 hex characters with the dashes removed. The ToLower is undone by the
-                // ToUpper below, so the result is always uppercase.
-                string md5 = BitConverter.ToString(Md5Algorithm.ComputeHash(fileStream)).ToLower().Replace("-", string.Empty);
-                return md5.ToUpper();
+                // Produces 32 uppercase hex characters with the dashes removed.
+                return BitConverter.ToString(Md5Algorithm.ComputeHash(fileStream)).Replace("-", string.Empty);
                
             }
         }
@@ -331,8 +327,7 @@ namespace SoundInstaller.Views.Dialogs
         public void Download_Content()
         {
             TB_UpdateDownload_TB.Text = "您尚未导入语音模块！";
-            Thickness s = new Thickness(23, 0, -4, 0);
-            TB_UpdateDownload_TB.Margin = s;
+            TB_UpdateDownload_TB.Margin = new Thickness(23, 0, -4, 0);
             TB_UpdateDownload_TB.Foreground = new SolidColorBrush((Color)(System.Windows.Media.ColorConverter.ConvertFromString("#5458AF")));
             TB_UpdateDownload_TB.Visibility = System.Windows.Visibility.Visible;
             Btn_UpdateDownload.Content = "下载语音模块";
@@ -359,8 +354,7 @@ namespace SoundInstaller.Views.Dialogs
         public void Update_Content()
         {
             TB_UpdateDownload_TB.Text = "发现新版本，请更新语音模块！";
-            Thickness s = new Thickness(23, 0, -4, 0);
-            TB_UpdateDownload_TB.Margin = s;
+            TB_UpdateDownload_TB.Margin = new Thickness(23, 0, -4, 0);
             TB_UpdateDownload_TB.Foreground = new SolidColorBrush((Color)(System.Windows.Media.ColorConverter.ConvertFromString("#5458AF")));
             TB_UpdateDownload_TB.Visibility = System.Windows.Visibility.Visible;
             Btn_UpdateDownload.Content = "前往下载更新";
@@ -387,8 +381,7 @@ namespace SoundInstaller.Views.Dialogs
         public void UpdatePatch_Content()
         {
             TB_UpdateDownload_TB.Text = "发现新补丁，请更新补丁文件！";
-            Thickness s = new Thickness(23, 0, -4, 0);
-            TB_UpdateDownload_TB.Margin = s;
+            TB_UpdateDownload_TB.Margin = new Thickness(23, 0, -4, 0);
             TB_UpdateDownload_TB.Foreground = new SolidColorBrush((Color)(System.Windows.Media.ColorConverter.ConvertFromString("#5458AF")));
             TB_UpdateDownload_TB.Visibility = System.Windows.Visibility.Visible;
             Btn_UpdateDownload.Content = "前往下载补丁";
@@ -417,8 +410,7 @@ namespace SoundInstaller.Views.Dialogs
         public void UpdatePatchDownloadUI_Content()
         {
             TB_UpdateDownload_TB.Text = "正在更新补丁文件，请稍后....";
-            Thickness s = new Thickness(23, 0, -4, 0);
-            TB_UpdateDownload_TB.Margin = s;
+            TB_UpdateDownload_TB.Margin = new Thickness(23, 0, -4, 0);
             TB_UpdateDownload_TB.Foreground = new SolidColorBrush((Color)(System.Windows.Media.ColorConverter.ConvertFromString("#5458AF")));
             TB_UpdateDownload_TB.Visibility = System.Windows.Visibility.Visible;
             Btn_UpdateDownload_SP.Visibility = System.Windows.Visibility.Hidden;
