@@ -369,11 +369,11 @@ namespace SoundInstaller.ViewModels.AppStore
             });
 
             // These texts are concatenated into the share query strings as they are, without URL
-            // encoding. The url value equals Hyperlinks.WebSite.
+            // encoding.
             string title = "LOL多国语音包一键切换（日服、韩服、法语、希腊、俄服等） - 晨风LOL语音助手";
             string summary = "LOL的语音可以随意切换啦，日服、韩服、法语、希腊、俄服等一键更换！晨风LOL语音助手，全网最方便的LOL语音切换工具";
             string desc = "晨风LOL语音助手真的很好用，更新也采用补丁的方式，避免了大更新带来的麻烦，真的很推荐！";
-            string url = "http://www.soundhelper.example/sound.html";
+            string url = Hyperlinks.WebSite;
             string picurl = "https://img.soundhelper.example/share/sound-share.jpg";
 
             Btn_GiftCommand = new RelayCommand(() => OpenDialog<GiftDialog>());
