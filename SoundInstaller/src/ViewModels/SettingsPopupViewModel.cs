@@ -96,8 +96,8 @@ namespace SoundInstaller.ViewModels
         /// </summary>
         void CheckForUpdateCommandExecute()
         {
-            var Updater = new ConfigXmlHelper();
-            Updater.GetRemoteVersionInfo();
+            var configXmlHelper = new ConfigXmlHelper();
+            configXmlHelper.GetRemoteVersionInfo();
             if (ConfigureKeys.AppLatesVer > ConfigureKeys.AppVersion)
             {
                 // Old temp copies are removed first because File.Copy without overwrite throws if

@@ -37,9 +37,8 @@ namespace SoundInstaller.Views.AppStore
         private void Btn_AppCard_JP_MouseEnter(object sender, MouseEventArgs e)
         {
             // Both calls run on every hover, before any ConfigureKeys value below is read.
-            ConfigXmlHelper config = new ConfigXmlHelper();
-            config.SetEnableInstallStatus();
-            config.GetConfigXmlFileInfo();
+            configXmlHelper.SetEnableInstallStatus();
+            configXmlHelper.GetConfigXmlFileInfo();
 
             TB_SupportVerJP.Text = "  支持：" + ConfigureKeys.SupportVer;
 
