@@ -198,35 +198,35 @@ namespace SoundInstaller.ViewModels.SoundResDll
                 XElement xVersion = xRoot.Element("Version");
 
                 //载入dll跨域
-                AppDomain pad = AppDomain.CreateDomain("SoundInstaller");
-                ProxyObject ins = (ProxyObject)pad.CreateInstanceFromAndUnwrap("SoundInstaller.exe", "SoundInstaller.ViewModels.SoundResDll.ProxyObject");
+                AppDomain domain = AppDomain.CreateDomain("SoundInstaller");
+                ProxyObject proxy = (ProxyObject)domain.CreateInstanceFromAndUnwrap("SoundInstaller.exe", "SoundInstaller.ViewModels.SoundResDll.ProxyObject");
                 if (System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_ja_JP_wadclient.dll") & System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_ja_JP_wadclient.dll.talrenor"))
                 {
-                    ins.GetDllInfo("Sound_ja_JP_wadclient.dll");
-                    xVersion.SetElementValue("WadClientVerJP", ins.wadVersionStr);
+                    proxy.GetDllInfo("Sound_ja_JP_wadclient.dll");
+                    xVersion.SetElementValue("WadClientVerJP", proxy.wadVersionStr);
                 }
                 if (System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_ko_KR_wadclient.dll") & System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_ko_KR_wadclient.dll.talrenor"))
                 {
-                    ins.GetDllInfo("Sound_ko_KR_wadclient.dll");
-                    xVersion.SetElementValue("WadClientVerKR", ins.wadVersionStr);
+                    proxy.GetDllInfo("Sound_ko_KR_wadclient.dll");
+                    xVersion.SetElementValue("WadClientVerKR", proxy.wadVersionStr);
                 }
                 if (System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_ru_RU_wadclient.dll") & System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_ru_RU_wadclient.dll.talrenor"))
                 {
-                    ins.GetDllInfo("Sound_ru_RU_wadclient.dll");
-                    xVersion.SetElementValue("WadClientVerRU", ins.wadVersionStr);
+                    proxy.GetDllInfo("Sound_ru_RU_wadclient.dll");
+                    xVersion.SetElementValue("WadClientVerRU", proxy.wadVersionStr);
                 }
                 if (System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_fr_FR_wadclient.dll") & System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_fr_FR_wadclient.dll.talrenor"))
                 {
-                    ins.GetDllInfo("Sound_fr_FR_wadclient.dll");
-                    xVersion.SetElementValue("WadClientVerFR", ins.wadVersionStr);
+                    proxy.GetDllInfo("Sound_fr_FR_wadclient.dll");
+                    xVersion.SetElementValue("WadClientVerFR", proxy.wadVersionStr);
                 }
                 if (System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_el_GR_wadclient.dll") & System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_el_GR_wadclient.dll.talrenor"))
                 {
-                    ins.GetDllInfo("Sound_el_GR_wadclient.dll");
-                    xVersion.SetElementValue("WadClientVerGR", ins.wadVersionStr);
+                    proxy.GetDllInfo("Sound_el_GR_wadclient.dll");
+                    xVersion.SetElementValue("WadClientVerGR", proxy.wadVersionStr);
                 }
-                ins = null;
-                AppDomain.Unload(pad);
+                proxy = null;
+                AppDomain.Unload(domain);
                 //保存XML文件
                 xRoot.Save("Config.xml");
             }
@@ -246,35 +246,35 @@ namespace SoundInstaller.ViewModels.SoundResDll
                 XElement xVersion = xRoot.Element("Version");
 
                 //载入dll跨域
-                AppDomain pad = AppDomain.CreateDomain("SoundInstaller");
-                ProxyObject ins = (ProxyObject)pad.CreateInstanceFromAndUnwrap("SoundInstaller.exe", "SoundInstaller.ViewModels.SoundResDll.ProxyObject");
+                AppDomain domain = AppDomain.CreateDomain("SoundInstaller");
+                ProxyObject proxy = (ProxyObject)domain.CreateInstanceFromAndUnwrap("SoundInstaller.exe", "SoundInstaller.ViewModels.SoundResDll.ProxyObject");
                 if (System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_ja_JP_Patch.dll") & System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_ja_JP_Patch.dll.talrenor"))
                 {
-                    ins.GetDllInfo("Sound_ja_JP_Patch.dll");
-                    xVersion.SetElementValue("WadPatchVerJP", ins.wadVersionStr);
+                    proxy.GetDllInfo("Sound_ja_JP_Patch.dll");
+                    xVersion.SetElementValue("WadPatchVerJP", proxy.wadVersionStr);
                 }
                 if (System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_ko_KR_Patch.dll") & System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_ko_KR_Patch.dll.talrenor"))
                 {
-                    ins.GetDllInfo("Sound_ko_KR_Patch.dll");
-                    xVersion.SetElementValue("WadPatchVerKR", ins.wadVersionStr);
+                    proxy.GetDllInfo("Sound_ko_KR_Patch.dll");
+                    xVersion.SetElementValue("WadPatchVerKR", proxy.wadVersionStr);
                 }
                 if (System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_ru_RU_Patch.dll") & System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_ru_RU_Patch.dll.talrenor"))
                 {
-                    ins.GetDllInfo("Sound_ru_RU_Patch.dll");
-                    xVersion.SetElementValue("WadPatchVerRU", ins.wadVersionStr);
+                    proxy.GetDllInfo("Sound_ru_RU_Patch.dll");
+                    xVersion.SetElementValue("WadPatchVerRU", proxy.wadVersionStr);
                 }
                 if (System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_fr_FR_Patch.dll") & System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_fr_FR_Patch.dll.talrenor"))
                 {
-                    ins.GetDllInfo("Sound_fr_FR_Patch.dll");
-                    xVersion.SetElementValue("WadPatchVerFR", ins.wadVersionStr);
+                    proxy.GetDllInfo("Sound_fr_FR_Patch.dll");
+                    xVersion.SetElementValue("WadPatchVerFR", proxy.wadVersionStr);
                 }
                 if (System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_el_GR_Patch.dll") & System.IO.File.Exists(ConfigureKeys.SoftPath + "SoundRes" + @"\" + "Sound_el_GR_Patch.dll.talrenor"))
                 {
-                    ins.GetDllInfo("Sound_el_GR_Patch.dll");
-                    xVersion.SetElementValue("WadPatchVerGR", ins.wadVersionStr);
+                    proxy.GetDllInfo("Sound_el_GR_Patch.dll");
+                    xVersion.SetElementValue("WadPatchVerGR", proxy.wadVersionStr);
                 }
-                ins = null;
-                AppDomain.Unload(pad);
+                proxy = null;
+                AppDomain.Unload(domain);
                 //保存XML文件
                 xRoot.Save("Config.xml");
             }
