@@ -72,7 +72,6 @@ namespace SoundInstaller.ViewModels.SoundResDll
                 return;
             }
             Assembly assemblyFrom = Assembly.LoadFrom(currentfilepath);
-            assemblyFrom.GetManifestResourceNames();
             Stream sourceStream = assemblyFrom.GetManifestResourceStream("Sound_wadclient.Resource.resources");
             byte[] array = new byte[sourceStream.Length];
             sourceStream.Read(array, 0, (int)sourceStream.Length);
@@ -81,36 +80,31 @@ namespace SoundInstaller.ViewModels.SoundResDll
             {
                 File.Delete(zipreleasepath);
             }
-            using (MemoryStream baseOutputStream = new MemoryStream())
+            FileStream fileStream = File.Create(zipreleasepath);
+            ZipOutputStream zipOutputStream = new ZipOutputStream(fileStream);
+            // The zip stream owns the file stream, so closing the zip stream also closes the
+            // file.
+            zipOutputStream.IsStreamOwner = true;
+            try
             {
-                ZipOutputStream zipOutputStream = new ZipOutputStream(baseOutputStream);
-                zipOutputStream.IsStreamOwner = false;
-                FileStream fileStream = File.Create(zipreleasepath);
-                zipOutputStream = new ZipOutputStream(fileStream);
-                // The zip stream owns the file stream, so closing the zip stream also closes the
-                // file.
-                zipOutputStream.IsStreamOwner = true;
-                try
-                {
-                    RecursiveExtractRebuild(new MemoryStream(array), zipOutputStream);
-                }
-                finally
-                {
-                    sourceStream.Close();
-                    zipOutputStream.Close();
-                    fileStream.Close();
-                }
+                RecursiveExtractRebuild(new MemoryStream(array), zipOutputStream);
+            }
+            finally
+            {
+                sourceStream.Close();
+                zipOutputStream.Close();
+                fileStream.Close();
             }
         }
 
         /// <summary>
-        /// Copies each file entry into _zipOut under its own name. Entries ending in .zip are read
+        /// Copies each file entry into zipOut under its own name. Entries ending in .zip are read
         /// as archives, through a seekable copy, and their contents added in place of the entry.
         /// Folder entries are not copied.
         /// </summary>
-        private static void RecursiveExtractRebuild(Stream str, ZipOutputStream _zipOut)
+        private static void RecursiveExtractRebuild(Stream zipStream, ZipOutputStream zipOut)
         {
-            ZipFile zipFile = new ZipFile(str);
+            ZipFile zipFile = new ZipFile(zipStream);
             // Leaves the input stream open so the caller's stream is not closed here.
             zipFile.IsStreamOwner = false;
             foreach (ZipEntry zipEntry in zipFile)
@@ -123,7 +117,7 @@ namespace SoundInstaller.ViewModels.SoundResDll
                     {
                         MemoryStream nestedZip = new MemoryStream();
                         StreamUtils.Copy(inputStream, nestedZip, _buffer);
-                        RecursiveExtractRebuild(nestedZip, _zipOut);
+                        RecursiveExtractRebuild(nestedZip, zipOut);
                     }
                     else
                     {
@@ -131,9 +125,9 @@ namespace SoundInstaller.ViewModels.SoundResDll
                         nextEntry.DateTime = zipEntry.DateTime;
                         // Size is set up front from the original entry's uncompressed size.
                         nextEntry.Size = zipEntry.Size;
-                        _zipOut.PutNextEntry(nextEntry);
-                        StreamUtils.Copy(inputStream, _zipOut, _buffer);
-                        _zipOut.CloseEntry();
+                        zipOut.PutNextEntry(nextEntry);
+                        StreamUtils.Copy(inputStream, zipOut, _buffer);
+                        zipOut.CloseEntry();
                     }
                 }
             }
