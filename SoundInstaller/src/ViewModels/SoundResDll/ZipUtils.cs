@@ -21,48 +21,48 @@ namespace SoundInstaller.ViewModels.SoundResDll
         {
             // Wraps the whole source stream as a single entry. On null input or any failure the
             // result is an empty stream, never null.
-            MemoryStream _result = new MemoryStream();
+            MemoryStream zipStream = new MemoryStream();
 
             if (sourceStream != null)
             {
                 // Starts at 0 so the finally block can restore a valid position even if reading
                 // Position threw.
-                long _originalPosition = 0;
+                long position = 0;
                 // Compresses from the start regardless of the caller's position, then puts the
                 // position back afterwards.
                 try
                 {
                     //当前位置
-                    _originalPosition = sourceStream.Position;
+                    position = sourceStream.Position;
                     //压缩前定位到开始位置
                     sourceStream.Position = 0;
 
                     using (var zf = new ZipFile())
                     {
                         zf.AddEntry(entryName, sourceStream);
-                        zf.Save(_result);
+                        zf.Save(zipStream);
 
                         // Rewound so the caller can read the archive from the start.
-                        _result.Position = 0;
+                        zipStream.Position = 0;
                     }
                 }
                 catch
                 {
-                    _result.SetLength(0);
+                    zipStream.SetLength(0);
                 }
                 finally
                 {
                     //恢复流位置
                     try
                     {
-                        sourceStream.Position = _originalPosition;
+                        sourceStream.Position = position;
                     }
                     catch
                     {
                     }
                 }
             }
-            return _result;
+            return zipStream;
         }
         #endregion
 
@@ -76,7 +76,7 @@ namespace SoundInstaller.ViewModels.SoundResDll
         {
             // Returns only the first entry's content and ignores the rest. Null, an empty archive
             // or unreadable data give an empty stream.
-            Stream _result = new MemoryStream();
+            Stream unzipStream = new MemoryStream();
             if (data != null)
             {
                 try
@@ -85,17 +85,17 @@ namespace SoundInstaller.ViewModels.SoundResDll
                     {
                         if (zf.Entries.Count > 0)
                         {
-                            zf.Entries.First().Extract(_result);
-                            _result.Position = 0;
+                            zf.Entries.First().Extract(unzipStream);
+                            unzipStream.Position = 0;
                         }
                     }
                 }
                 catch
                 {
-                    _result.SetLength(0);
+                    unzipStream.SetLength(0);
                 }
             }
-            return _result;
+            return unzipStream;
         }
         #endregion
 
