@@ -148,9 +148,9 @@ namespace SoundInstaller.ViewModels.SoundResDll
                 // The source folders are left in place, emptied of files.
                 file.MoveTo(Path.Combine(directoryTarget, file.Name));
             }
-            foreach (var dirSUb in dir.GetDirectories())
+            foreach (var subDir in dir.GetDirectories())
             {
-                MoveFolderTo(Path.Combine(directorySource, dirSUb.Name), Path.Combine(directoryTarget, dirSUb.Name));
+                MoveFolderTo(Path.Combine(directorySource, subDir.Name), Path.Combine(directoryTarget, subDir.Name));
             }
         }
     }
