@@ -452,18 +452,18 @@ namespace SoundInstaller.Views.AppStore
             // A Windows Forms timer raises Tick through the message loop of the thread that
             // created it, which here is the WPF UI thread. Each flush therefore runs on the UI
             // thread.
-            System.Windows.Forms.Timer timer1 = new System.Windows.Forms.Timer();
-            timer1.Tick += new System.EventHandler(this.Timer1_Tick);
-            timer1.Enabled = true;
+            System.Windows.Forms.Timer flushTimer = new System.Windows.Forms.Timer();
+            flushTimer.Tick += new System.EventHandler(this.FlushTimer_Tick);
+            flushTimer.Enabled = true;
             // The interval is in milliseconds, so 2000 gives one flush every two seconds.
-            timer1.Interval = 2000;
-            timer1.Start();
+            flushTimer.Interval = 2000;
+            flushTimer.Start();
         }
 
         /// <summary>
         /// Runs every two seconds for as long as the timer is alive.
         /// </summary>
-        private void Timer1_Tick(Object sender, EventArgs e)
+        private void FlushTimer_Tick(Object sender, EventArgs e)
         {
             FlushMemory.Flush();
         }
